@@ -6,6 +6,14 @@ using System.Runtime.InteropServices;
 
 namespace Shell32
 {
+    [ComImport, TypeIdentifier, Guid("286E6F1B-7113-4355-9562-96B7E9D64C54")]
+    public interface Shell
+    {
+        [DispId(1610743810)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        Folder NameSpace([In, MarshalAs(UnmanagedType.Struct)] object vDir);
+    }
+
     /// <summary>
     /// Local COM type-embedded view of the Shell folder; only the members this tool calls are
     /// declared, and their DispIds must match the Shell dispatch interface.
@@ -42,5 +50,10 @@ namespace Shell32
     {
         [DispId(1610743816)]
         bool IsFolder { get; }
+    }
+
+    [ComImport, TypeIdentifier, Guid("FAC32C80-CBE4-11CE-8350-444553540000")]
+    public interface FolderItem
+    {
     }
 }
