@@ -1,7 +1,8 @@
 // Stand-in for the Windows Shell (Shell.Application), which machines off Windows lack. It is
 // compiled in only there, and registers itself under the Shell's class ID so that the program's
 // own Type.GetTypeFromCLSID and Activator.CreateInstance create it. It reads folders and files
-// from the file system and a photo's date taken from its EXIF data.
+// from the file system and a photo's date taken from its EXIF data. As at Windows' default
+// setting, a file's name is shown without its extension.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -70,18 +71,15 @@ namespace Shell32
             ShellFolderItem item = (ShellFolderItem)vItem;
             return iColumn switch
             {
-                0 => Path.GetFileName(item.Path),
+                0 => item.IsFolder ? Path.GetFileName(item.Path) : Path.GetFileNameWithoutExtension(item.Path),
                 1 => item.IsFolder ? "" : (new FileInfo(item.Path).Length + 1023) / 1024 + " KB",
-                4 => File.GetCreationTime(item.Path).ToString("g"),
+                4 => Marked(File.GetCreationTime(item.Path)),
                 12 => DateTaken(item.Path),
                 179 => item.Path,
                 _ => ""
             };
         }
 
-        /// <summary>
-        /// The Shell marks each part of the date, and the time, with invisible direction marks.
-        /// </summary>
         private static string DateTaken(string path)
         {
             try
@@ -92,12 +90,20 @@ namespace Shell32
                     return "";
                 }
 
-                return "\u200E" + taken.ToString("d").Replace("/", "/\u200E") + " \u200F\u200E" + taken.ToString("t");
+                return Marked(taken);
             }
             catch (ImageProcessingException)
             {
                 return "";
             }
+        }
+
+        /// <summary>
+        /// The Shell marks each part of a date, and the time, with invisible direction marks.
+        /// </summary>
+        private static string Marked(DateTime date)
+        {
+            return "\u200E" + date.ToString("d").Replace("/", "/\u200E") + " \u200F\u200E" + date.ToString("t");
         }
     }
 

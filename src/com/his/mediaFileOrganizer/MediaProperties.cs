@@ -61,11 +61,11 @@ namespace com.his.mediaFileOrganizer
 
         public MediaProperties(ref Folder folder, FolderItem2 item)
         {
-            fileName = folder.GetDetailsOf(item, 0);
+            fileName = System.IO.Path.GetFileName(folder.GetDetailsOf(item, 179));
             currentPath = folder.GetDetailsOf(item, 179);
             size = folder.GetDetailsOf(item, 1);
             // On a parse failure createdOn stays MinValue, which gives a year of 1.
-            DateTime.TryParse(folder.GetDetailsOf(item, 4), out createdOn);
+            DateTime.TryParse(folder.GetDetailsOf(item, 4).Replace("\u200E", "").Replace("\u200F", ""), out createdOn);
             String takenOnString = folder.GetDetailsOf(item, 12);
             // An empty taken date leaves takenOn at MinValue, so the creation date is used.
             if ("" != takenOnString)
@@ -76,7 +76,7 @@ namespace com.his.mediaFileOrganizer
                 string[] tmpDateAndTime = takenOnString.Split(' ');
                 string[] tmpDate = tmpDateAndTime[0].Split('/');
                 String date = tmpDate[0].Remove(0, 1) + "/" + tmpDate[1].Remove(0, 1) + "/" + tmpDate[2].Remove(0, 1);
-                String time = tmpDateAndTime[1].Remove(0,2);
+                String time = String.Join(" ", tmpDateAndTime, 1, tmpDateAndTime.Length - 1).Remove(0,2);
                 takenOn = DateTime.Parse(date + " " + time);
             }
         }
