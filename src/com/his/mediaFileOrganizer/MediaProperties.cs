@@ -92,7 +92,7 @@ namespace com.his.mediaFileOrganizer
             String dirName = @"D:\Media\iPad\2013-09-26 ipad";
             Folder shellFolder = shl.NameSpace(dirName);
 
-            for (int i = 0; i < 32767; i++)
+            for (int i = 0; i < short.MaxValue; i++)
             {
                 string detail = shellFolder.GetDetailsOf(null, i);
                 if (string.IsNullOrEmpty(detail))
